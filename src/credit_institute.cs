@@ -79,6 +79,10 @@ namespace Banks
             {
                 throw;
             }
+            finally
+            {
+                if (fs != null) fs.Close();
+            }
         }
 
         /** @brief The Method saves the given BankInfo List to the harddrive with
@@ -92,17 +96,23 @@ namespace Banks
             try
             {
                 BinaryFormatter bf2 = new BinaryFormatter();
-                // FileMode.Create truncates an existing file, so a failed Serialize can leave it
-                // partly written.
-                ds = new FileStream(filename_aktuell, FileMode.Create);
+                // The list is written to a temporary file that replaces the old one only once it
+                // is complete, so a failed Serialize leaves the saved list as it was.
+                ds = new FileStream(filename_aktuell + ".tmp", FileMode.Create);
                 bf2.Serialize(ds, banks);
                 ds.Close();
+                File.Move(filename_aktuell + ".tmp", filename_aktuell, true);
             
             }
             catch (Exception ex)
             {
-                // Errors are only printed; the caller is not told that saving failed.
+                // Errors are printed and passed on, so the caller knows that saving failed.
                 Console.WriteLine(ex.Message);
+                throw;
+            }
+            finally
+            {
+                if (ds != null) ds.Close();
             }
         }
     }

@@ -54,20 +54,27 @@ public class BankOperationsTests : IDisposable
         Assert.StartsWith("Unexpected type in bank list: ", ex.Message);
     }
 
+    // Not [Serializable], so BinaryFormatter cannot write it.
+    private class UnsavableBank : BankInfo { }
+
     [Fact]
-    public void SaveIntoAMissingFolderPrintsTheErrorWithoutThrowing()
+    public void FailedSavePrintsAndThrowsAndKeepsTheSavedList()
     {
+        string file = Path.Combine(dir, "banks.dat");
+        bank_operations.SaveBanks(new List<BankInfo> { new BankInfo { bankName = "Kept" } }, file);
         var output = new StringWriter();
         TextWriter console = Console.Out;
         Console.SetOut(output);
         try
         {
-            bank_operations.SaveBanks(new List<BankInfo>(), Path.Combine(dir, "missing", "banks.dat"));
+            Assert.Throws<SerializationException>(() =>
+                bank_operations.SaveBanks(new List<BankInfo> { new UnsavableBank() }, file));
         }
         finally
         {
             Console.SetOut(console);
         }
-        Assert.Contains("missing", output.ToString());
+        Assert.Contains("UnsavableBank", output.ToString());
+        Assert.Equal("Kept", Assert.Single(bank_operations.LoadBanks(file)).bankName);
     }
 }
