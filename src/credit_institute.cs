@@ -55,12 +55,11 @@ namespace Banks
         public static List<BankInfo> LoadBanks(string filename)
         {
             //Pruefung, ob Datai existiert
-            string fname = filename;
             FileStream fs = null;
              
             // A missing file yields null rather than an empty list, so callers must check for
             // null.
-            if (false == System.IO.File.Exists(fname))
+            if (false == System.IO.File.Exists(filename))
             {
                 return null;
             }
@@ -69,7 +68,7 @@ namespace Banks
             {
                 BinaryFormatter bf = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
                 bf.Binder = new BankTypeBinder();
-                fs = new System.IO.FileStream(fname, System.IO.FileMode.Open);
+                fs = new System.IO.FileStream(filename, System.IO.FileMode.Open);
                 List<BankInfo> tmpdata = (List<BankInfo>)bf.Deserialize(fs);
                 fs.Close();
                 return tmpdata;
@@ -91,17 +90,16 @@ namespace Banks
          **/
         public static void SaveBanks(List<BankInfo> banks, string filename)
         {
-            string filename_aktuell = filename;
             FileStream ds = null;
             try
             {
                 BinaryFormatter bf2 = new BinaryFormatter();
                 // The list is written to a temporary file that replaces the old one only once it
                 // is complete, so a failed Serialize leaves the saved list as it was.
-                ds = new FileStream(filename_aktuell + ".tmp", FileMode.Create);
+                ds = new FileStream(filename + ".tmp", FileMode.Create);
                 bf2.Serialize(ds, banks);
                 ds.Close();
-                File.Move(filename_aktuell + ".tmp", filename_aktuell, true);
+                File.Move(filename + ".tmp", filename, true);
             
             }
             catch (Exception ex)
