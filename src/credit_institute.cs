@@ -93,11 +93,11 @@ namespace Banks
             FileStream ds = null;
             try
             {
-                BinaryFormatter bf2 = new BinaryFormatter();
+                BinaryFormatter bf = new BinaryFormatter();
                 // The list is written to a temporary file that replaces the old one only once it
                 // is complete, so a failed Serialize leaves the saved list as it was.
                 ds = new FileStream(filename + ".tmp", FileMode.Create);
-                bf2.Serialize(ds, banks);
+                bf.Serialize(ds, banks);
                 ds.Close();
                 File.Move(filename + ".tmp", filename, true);
             
